@@ -1,0 +1,42 @@
+using UnityEngine;
+
+/// <summary>
+/// On "GameSound". The sound and music choices are static, so they hold in every scene; each scene's
+/// Sound takes them from the saved preferences when it wakes.
+/// </summary>
+public class Sound : MonoBehaviour
+{
+    static bool soundOn = true, musicOn = true;
+
+    [SerializeField] private AudioSource music;
+
+    private void Awake()
+    {
+        soundOn = PlayerPrefs.GetInt("Sound") != -1;
+        musicOn = PlayerPrefs.GetInt("Music") != -1;
+        music.mute = !musicOn;
+    }
+
+    public static bool IsOn() { return soundOn; }
+
+    public bool IsMusicOn() { return musicOn; }
+
+    public void SoundOn()
+    {
+        soundOn = true;
+        PlayerPrefs.SetInt("Sound", 1);
+    }
+
+    public void SoundOff()
+    {
+        soundOn = false;
+        PlayerPrefs.SetInt("Sound", -1);
+    }
+
+    public void MusicOnOff()
+    {
+        musicOn = !musicOn;
+        PlayerPrefs.SetInt("Music", musicOn ? 1 : -1);
+        music.mute = !musicOn;
+    }
+}
