@@ -53,6 +53,7 @@ namespace UnityEngine
 
         public AnimationClip clip;
         public bool isPlaying => current != null;
+        public bool IsPlaying(string name) => current != null && current.clip.name == name;
 
         public void AddClip(AnimationClip newClip, string newName)
         {
