@@ -135,12 +135,12 @@ namespace UnityEngine
         public float volume = 1;
         public bool mute, playOnAwake = true;
         public bool isPlaying { get; private set; }
-        /// <summary>Stand-in only: the last clip played on this source and its volume.</summary>
-        public (AudioClip clip, float volume) lastPlayed { get; private set; }
+        /// <summary>Stand-in only: the clips played on this source, with their volumes.</summary>
+        public readonly List<(AudioClip clip, float volume)> played = new List<(AudioClip, float)>();
 
-        public void Play() { isPlaying = true; lastPlayed = (clip, volume); }
+        public void Play() { isPlaying = true; played.Add((clip, volume)); }
         public void Stop() => isPlaying = false;
-        public void PlayOneShot(AudioClip oneShot, float volumeScale) { isPlaying = true; lastPlayed = (oneShot, volumeScale); }
+        public void PlayOneShot(AudioClip oneShot, float volumeScale) { isPlaying = true; played.Add((oneShot, volumeScale)); }
         public static void PlayClipAtPoint(AudioClip oneShot, Vector3 position, float volumeScale) { }
     }
 
