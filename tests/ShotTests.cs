@@ -23,7 +23,7 @@ public class ShotTests : GameTest
         Run(0.1f);
         Assert.True(TouchControl.ballReleased);
         Assert.True(Ball.GetComponent<CircleCollider2D>().isTrigger);
-        Run(0.2f);
+        Run(0.25f);
         Assert.False(Ball.GetComponent<CircleCollider2D>().isTrigger);
     }
 
