@@ -10,8 +10,11 @@ using Xunit;
 /// Each test starts from a fresh engine, empty saves and the example's scenes.
 /// </summary>
 [Collection("Game")]
-public abstract class GameTest
+public abstract class GameTest : System.IDisposable
 {
+    /// <summary>A script's exception is caught by the engine as Unity would; here it fails the test.</summary>
+    public void Dispose() => Assert.DoesNotContain(EngineHost.Log, line => line.StartsWith("exception"));
+
     protected GameTest()
     {
         EngineHost.Reset();

@@ -74,6 +74,7 @@ public class ShotTests : GameTest
         EngineHost.Frame();
         Assert.True(block.enabled);
         Assert.True(block.GetComponent<BoxCollider2D>().enabled);
+        Assert.True(block.GetComponent<Animation>().IsPlaying("BoxHitReverse"));
     }
 
     [Fact]

@@ -1,0 +1,111 @@
+using UnityEngine;
+using Xunit;
+
+public class MovingPartsTests : GameTest
+{
+    static Rigidbody2D Body(string name, float x, float y, bool kinematic = false)
+    {
+        var g = Scenes.Make(name, x: x, y: y);
+        var rb = g.AddComponent<Rigidbody2D>();
+        rb.isKinematic = kinematic;
+        return rb;
+    }
+
+    [Fact]
+    public void Portal_SendsTheBallToItsExit_TurnedByThePortalsAngle()
+    {
+        StartLevel();
+        var ball = (GameObject)Field(Get<TouchControl>("Touch Control"), "ball");
+        ball.SetActive(true);
+        var exit = Scenes.Make("Exit", x: 3);
+        exit.transform.eulerAngles = new Vector3(0, 0, 90);
+        Scenes.Make("Point", Scenes.Make("Pivot", exit.transform).transform);
+        var portal = Scenes.Make("Portal", active: false);
+        portal.AddComponent<AudioSource>();
+        portal.AddComponent<BoxCollider2D>().isTrigger = true;
+        Scenes.Add<Portal>(portal, "portalOut", exit.transform);
+        portal.SetActive(true);
+        EngineHost.Frame();
+
+        var rb = ball.GetComponent<Rigidbody2D>();
+        rb.isKinematic = false;
+        rb.velocity = new Vector2(1, 0);
+        ball.transform.position = new Vector3(-0.1f - 1 / 60f, 0.2f, 0);
+        EngineHost.Frame();
+        Assert.Equal(3.1f, ball.transform.position.x, 3);
+        Assert.Equal(0.2f, ball.transform.position.y, 3);
+        Assert.Equal(0, rb.velocity.x, 3);
+        Assert.Equal(-1, rb.velocity.y, 3);
+        Assert.False(rb.simulated);
+        Assert.True(portal.GetComponent<AudioSource>().isPlaying);
+        Run(0.12f);
+        Assert.True(rb.simulated);
+    }
+
+    [Fact]
+    public void RotatingBlock_TurnsAtItsSpeed_AndFollowsItsConnectedObjectWhileInactive()
+    {
+        Load(2);
+        var main = Body("Main", 0, 0);
+        var connected = Scenes.Make("Connected");
+        connected.transform.eulerAngles = new Vector3(0, 0, 30);
+        var rotator = Scenes.Make("Rotator", active: false);
+        Scenes.Add<RotatingBlock>(rotator, "rotateSpeed", 90f, "mainObject", main.transform, "connectedObject", connected.transform);
+        rotator.SetActive(true);
+        Assert.True(main.isKinematic);
+        Run(1);
+        Assert.Equal(90, main.rotation, 0);
+
+        main.gameObject.SetActive(false);
+        connected.transform.eulerAngles = new Vector3(0, 0, 100);
+        EngineHost.Frame();
+        Assert.Equal(100 - 30 + 1.5f, main.transform.eulerAngles.z, 1);
+    }
+
+    [Fact]
+    public void HittingBlock_KicksEveryPeriod_AndSwingsBackPastItsAngle()
+    {
+        Load(2);
+        var rb = Body("Hitter", 0, 0);
+        Scenes.Set(rb.gameObject.AddComponent<HittingBlock>(), "hitSpeed", 3000f);
+        Scenes.Set(rb.gameObject.GetComponent<HittingBlock>(), "hitAngle", 10f);
+        Scenes.Set(rb.gameObject.GetComponent<HittingBlock>(), "nextHitTime", 1f);
+        Run(0.9f);
+        Assert.Equal(0, rb.rotation);
+        float most = 0;
+        for (int i = 0; i < 60; i++)
+        {
+            EngineHost.Frame();
+            most = Mathf.Abs(rb.rotation) > most ? Mathf.Abs(rb.rotation) : most;
+        }
+        Assert.InRange(most, 10, 20);
+        Assert.Equal(0, rb.angularVelocity);
+        Assert.Equal(0, rb.transform.eulerAngles.z, 1);
+        Assert.Equal(Vector2.zero, rb.position);
+    }
+
+    [Fact]
+    public void TrackObject_KeepsItsOffset_AndBallMovementReflectsOnACollision()
+    {
+        Load(2);
+        var target = Body("Followed", 1, 1, kinematic: true);
+        var follower = Body("Follower", 0, 0);
+        follower.gameObject.AddComponent<TrackObject>();
+        Scenes.Set(follower.GetComponent<TrackObject>(), "target", target);
+        EngineHost.Frame();
+        target.position = new Vector2(3, 2);
+        EngineHost.Frame();
+        Assert.Equal(new Vector2(2, 1), follower.position);
+
+        BallMovement.movementDirection = new Vector3(0.05f, 0, 0);
+        var mover = Body("Mover", 0, -2);
+        mover.gameObject.AddComponent<CircleCollider2D>().radius = 0.1f;
+        mover.gameObject.AddComponent<BallMovement>();
+        Scenes.Make("Wall", x: 1, y: -2).AddComponent<BoxCollider2D>().size = new Vector2(0.2f, 2);
+        Run(0.2f);
+        Assert.True(mover.position.x > 0.4f);
+        Run(0.5f);
+        Assert.Equal(-0.05f, BallMovement.movementDirection.x, 3);
+        Assert.True(mover.position.x < 0.8f);
+    }
+}
