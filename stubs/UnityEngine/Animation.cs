@@ -23,7 +23,6 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public WrapMode wrapMode;
-        public bool legacy = true;
         internal readonly List<(string path, Type type, string property, AnimationCurve curve)> curves = new List<(string, Type, string, AnimationCurve)>();
         float minimumLength;
 

@@ -80,12 +80,6 @@ namespace UnityEngine
             transform.gameObject = this;
             this.components.Add(transform);
             EngineHost.objects.Add(this);
-            foreach (var type in components.Where(t => t != typeof(RectTransform) && t != typeof(Transform)))
-            {
-                var component = (Component)Activator.CreateInstance(type);
-                component.gameObject = this;
-                this.components.Add(component);
-            }
         }
 
         public bool activeSelf => active;
@@ -123,7 +117,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag => gameObject.tag;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public bool CompareTag(string t) => gameObject.tag == t;
 

@@ -67,7 +67,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public GameObject gameObject { get; internal set; }
-        public Collider2D collider { get; internal set; }
         public Transform transform => gameObject.transform;
         public ContactPoint2D[] contacts { get; internal set; }
     }
@@ -76,7 +75,6 @@ namespace UnityEngine
     {
         public Collider2D collider;
         public Vector2 point;
-        public float distance;
         public Transform transform => collider ? collider.transform : null;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider;
     }
@@ -86,7 +84,7 @@ namespace UnityEngine
         int mask;
         public static implicit operator int(LayerMask m) => m.mask;
         public static implicit operator LayerMask(int m) => new LayerMask { mask = m };
-        public static int NameToLayer(string name) => name == "Default" ? 0 : name == "Ignore Raycast" ? 2 : name == "UI" ? 5 : -1;
+        public static int NameToLayer(string name) => name == "Default" ? 0 : -1;
     }
 
     public static class Physics2D
@@ -127,8 +125,8 @@ namespace UnityEngine
                     if (ra && !ra.isKinematic && ra.simulated) ra.velocity = Vector3.Reflect(ra.velocity, normal);
                     if (rb && !rb.isKinematic && rb.simulated) rb.velocity = Vector3.Reflect(rb.velocity, normal);
                     var point = b.Center + (a.Center - b.Center) / 2;
-                    Send(a.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject, collider = b, contacts = new[] { new ContactPoint2D { point = point, normal = normal } } });
-                    Send(b.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject, collider = a, contacts = new[] { new ContactPoint2D { point = point, normal = -normal } } });
+                    Send(a.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject, contacts = new[] { new ContactPoint2D { point = point, normal = normal } } });
+                    Send(b.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject, contacts = new[] { new ContactPoint2D { point = point, normal = -normal } } });
                 }
             }
             overlaps.Clear();
@@ -188,7 +186,7 @@ namespace UnityEngine
                 if (t <= distance && t < bestDistance)
                 {
                     bestDistance = t;
-                    best = new RaycastHit2D { collider = c, point = origin + dir * t, distance = t };
+                    best = new RaycastHit2D { collider = c, point = origin + dir * t };
                 }
             }
             return best;

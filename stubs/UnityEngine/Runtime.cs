@@ -72,7 +72,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
         public Color backgroundColor;
 
@@ -109,16 +108,7 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        Vector3[] points = new Vector3[2];
-        public void SetPosition(int index, Vector3 position) => points[index] = position;
-        public Vector3 GetPosition(int index) => points[index];
-
-        internal override Component Clone()
-        {
-            var clone = (LineRenderer)base.Clone();
-            clone.points = (Vector3[])points.Clone();
-            return clone;
-        }
+        public void SetPosition(int index, Vector3 position) { }
     }
 
     public class TrailRenderer : Renderer
@@ -139,7 +129,6 @@ namespace UnityEngine
         public readonly List<(AudioClip clip, float volume)> played = new List<(AudioClip, float)>();
 
         public void Play() { isPlaying = true; played.Add((clip, volume)); }
-        public void Stop() => isPlaying = false;
         public void PlayOneShot(AudioClip oneShot, float volumeScale) { isPlaying = true; played.Add((oneShot, volumeScale)); }
         public static void PlayClipAtPoint(AudioClip oneShot, Vector3 position, float volumeScale) { }
     }
