@@ -7,13 +7,6 @@ using Xunit;
 
 public class AdTests : GameTest
 {
-    /// <summary>Seeds Random so that its next Range(0, 3) is zero or not.</summary>
-    static void NextRangeIsZero(bool zero)
-    {
-        int seed = Enumerable.Range(0, 100).First(s => (new System.Random(s).Next(0, 3) == 0) == zero);
-        UnityEngine.Random.InitState(seed);
-    }
-
     static void FinishWithAdDue(bool unityAd)
     {
         LevelPrefs.levelPlayed = LevelPrefs.rate - 1;
@@ -121,7 +114,7 @@ public class AdTests : GameTest
         Load(0);
         Run(0.1f);
         var banner = LevelPrefs.bannView;
-        Click("RemoveAds");
+        Get<IAP_Buy>("RemoveAds").RemoveAds();
         Assert.True(LevelPrefs.Paid);
         Assert.Equal(1, PlayerPrefs.GetInt("Paid"));
         Assert.False(banner.shown);

@@ -57,6 +57,12 @@ public abstract class GameTest : System.IDisposable
         return null;
     }
 
+    /// <summary>Seeds Random so that its next Range(0, 3) is zero or not.</summary>
+    protected static void NextRangeIsZero(bool zero)
+    {
+        UnityEngine.Random.InitState(System.Linq.Enumerable.First(System.Linq.Enumerable.Range(0, 100), s => (new System.Random(s).Next(0, 3) == 0) == zero));
+    }
+
     protected static void Click(string name) => Get<Button>(name).onClick.Invoke();
     protected static void AssertColor(Color32 expected, Color actual) => Assert.Equal(expected.ToString(), ((Color32)actual).ToString());
 

@@ -1,4 +1,3 @@
-using System.Linq;
 using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -9,11 +8,6 @@ public class HintTests : GameTest
 {
     static GameObject HintButton => Find("Canvas").transform.Find("Hint").gameObject;
     static GameObject LevelHint => Find("Canvas").transform.Find("HintCircular").gameObject;
-
-    static void NextRangeIsZero(bool zero)
-    {
-        UnityEngine.Random.InitState(Enumerable.Range(0, 100).First(s => (new System.Random(s).Next(0, 3) == 0) == zero));
-    }
 
     [Fact]
     public void HintButton_Shows_AndAHintIsUsedAndSaved()
