@@ -21,7 +21,10 @@ public abstract class GameTest : System.IDisposable
         PlayerPrefs.DeleteAll();
         LevelPrefs.Load();
         LevelPrefs.darkMode = false;
+        // Statics that a new process starts with.
         Block.Order = 0;
+        Hint.hintButtonIsShown = false;
+        TouchControl.ballReleased = false;
         Scenes.Register();
     }
 
