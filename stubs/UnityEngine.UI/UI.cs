@@ -1,6 +1,5 @@
 // Stand-in for Unity's UI package (UnityEngine.UI and UnityEngine.Events): the widgets and events the
 // game's scripts and scenes use.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -12,19 +11,14 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void Invoke() => listeners.ToArray().ForEach(l => l());
+        public void Invoke() { foreach (var listener in listeners.ToArray()) listener(); }
     }
 
     public class UnityEvent<T0>
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void Invoke(T0 arg0) => listeners.ToArray().ForEach(l => l(arg0));
-    }
-
-    static class ArrayExtensions
-    {
-        public static void ForEach<T>(this T[] items, Action<T> action) => Array.ForEach(items, action);
+        public void Invoke(T0 arg0) { foreach (var listener in listeners.ToArray()) listener(arg0); }
     }
 }
 

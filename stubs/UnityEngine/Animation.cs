@@ -40,7 +40,6 @@ namespace UnityEngine
         public AnimationClip clip;
         public float time;
         public float speed = 1;
-        public string name => clip.name;
     }
 
     public class Animation : Behaviour
