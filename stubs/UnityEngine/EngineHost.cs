@@ -53,12 +53,19 @@ namespace UnityEngine
             Console.WriteLine(line);
         }
 
-        public static void Reset()
+        /// <summary>Destroys every object of the scene, with its invokes, coroutines and contacts.</summary>
+        static void Unload()
         {
             foreach (var g in objects) g.destroyed = true;
             objects.Clear();
             invokes.Clear();
             routines.Clear();
+            Physics2D.overlaps.Clear();
+        }
+
+        public static void Reset()
+        {
+            Unload();
             later.Clear();
             fingers.Clear();
             touches = new Touch[0];
@@ -72,7 +79,6 @@ namespace UnityEngine
             loading = false;
             Screen.width = 1080;
             Screen.height = 1920;
-            Physics2D.overlaps.Clear();
             GUI.lastLabel = null;
             Advertisements.Advertisement.Reset();
             GoogleMobileAds.Api.AdMobStandIn.Reset();
@@ -174,11 +180,7 @@ namespace UnityEngine
         {
             int index = pendingScene;
             pendingScene = -1;
-            foreach (var g in objects) g.destroyed = true;
-            objects.Clear();
-            invokes.Clear();
-            routines.Clear();
-            Physics2D.overlaps.Clear();
+            Unload();
             activeScene = index;
             levelLoadTime = time;
             loading = true;
@@ -223,7 +225,7 @@ namespace UnityEngine
         {
             foreach (var b in g.components.OfType<MonoBehaviour>().ToList())
             {
-                routines.ForEach(r => { if (r.owner == b) r.done = true; });
+                b.StopAllCoroutines();
                 if (b.onEnableCalled)
                 {
                     b.onEnableCalled = false;
