@@ -35,7 +35,8 @@ public class Block : MonoBehaviour {
         }
 
         // Appearances are staggered 0.16 s apart by Order. For example, Order 3 activates at 0.48
-        // s. Start also increments Order.
+        // s. Start runs when the block is first enabled, after every Awake of its level, and sets
+        // Order back to 0 for the next level.
         Invoke("Activate", 0.16f * Order);
         Order++;
     }
@@ -51,7 +52,7 @@ public class Block : MonoBehaviour {
             Invoke("UncheckStatic", 0.2f);
         }
 
-        Order++;
+        Order = 0;
 
         camShake = Camera.main.GetComponent<CameraShake>();
     }

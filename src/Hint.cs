@@ -43,6 +43,7 @@ public class Hint : MonoBehaviour
         }
 
         showAutoHint = false;
+        hintButtonIsShown = false;
 
         anim = GetComponent<Animation>();
         hintLeftText = transform.FindChild("areusure").GetComponent<Text>();

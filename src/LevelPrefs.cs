@@ -7,9 +7,9 @@ using GoogleMobileAds.Api;
 /// </summary>
 public static class LevelPrefs
 {
-    public const int levelCount = 200;
-    const int noTime = 1000000;
-    const int freeHints = 3;
+    private const int levelCount = 200;
+    private const int noTime = 1000000;
+    private const int freeHints = 3;
 
     public static bool Paid;
     public static BannerView bannView;
@@ -36,7 +36,7 @@ public static class LevelPrefs
     public static int[] LevelCodes = new int[levelCount];
 
     // Same order as LanguageSelect.Language: 0-tr, 1-en, 2-es, 3-de, 4-fr, 5-pt, 6-zh, 7-ja, 8-ko, 9-ru
-    static readonly SystemLanguage[] languages = { SystemLanguage.Turkish, SystemLanguage.English, SystemLanguage.Spanish, SystemLanguage.German, SystemLanguage.French, SystemLanguage.Portuguese, SystemLanguage.Chinese, SystemLanguage.Japanese, SystemLanguage.Korean, SystemLanguage.Russian };
+    private static readonly SystemLanguage[] languages = { SystemLanguage.Turkish, SystemLanguage.English, SystemLanguage.Spanish, SystemLanguage.German, SystemLanguage.French, SystemLanguage.Portuguese, SystemLanguage.Chinese, SystemLanguage.Japanese, SystemLanguage.Korean, SystemLanguage.Russian };
 
     static LevelPrefs()
     {
@@ -50,6 +50,7 @@ public static class LevelPrefs
         ShowAd = false;
         OneFingerEnabled = PlayerPrefs.GetInt("OneFinger") == 1;
         Shown = PlayerPrefs.GetInt("TutorialShown") == 1;
+        darkMode = PlayerPrefs.GetInt("Dark") == 1;
         int savedLanguage = PlayerPrefs.GetInt("Language", -1);
         language = savedLanguage >= 0 && savedLanguage < languages.Length ? languages[savedLanguage] : Application.systemLanguage;
         CheckHint();

@@ -213,8 +213,7 @@ public class Menu : MonoBehaviour
         else
         {
             circleAnimator.SetTrigger("goBig");
-            // The panel's default clip is played to close it.
-            anim.Play();
+            lastAnimObj.Play();
             infoOpen = false;
         }
 

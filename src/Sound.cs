@@ -1,19 +1,17 @@
 using UnityEngine;
 
 /// <summary>
-/// On "GameSound". The sound and music choices are static, so they hold in every scene; each scene's
-/// Sound takes them from the saved preferences when it wakes.
+/// On "GameSound". The sound and music choices are static, so they hold in every scene; they start on,
+/// and Menu.LoadSettings applies the saved ones.
 /// </summary>
 public class Sound : MonoBehaviour
 {
-    static bool soundOn = true, musicOn = true;
+    private static bool soundOn = true, musicOn = true;
 
     [SerializeField] private AudioSource music;
 
     private void Awake()
     {
-        soundOn = PlayerPrefs.GetInt("Sound") != -1;
-        musicOn = PlayerPrefs.GetInt("Music") != -1;
         music.mute = !musicOn;
     }
 

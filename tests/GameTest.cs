@@ -20,12 +20,16 @@ public abstract class GameTest : System.IDisposable
         EngineHost.Reset();
         PlayerPrefs.DeleteAll();
         LevelPrefs.Load();
-        LevelPrefs.darkMode = false;
         // Statics that a new process starts with.
-        Block.Order = 0;
-        Hint.hintButtonIsShown = false;
+        SoundStartsOn();
         TouchControl.ballReleased = false;
         Scenes.Register();
+    }
+
+    /// <summary>Sound's static choice as a new process has it: on.</summary>
+    protected static void SoundStartsOn()
+    {
+        foreach (var name in new[] { "soundOn", "musicOn" }) typeof(Sound).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
     }
 
     protected static int ActiveScene => SceneManager.GetActiveScene().buildIndex;

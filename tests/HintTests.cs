@@ -80,5 +80,9 @@ public class HintTests : GameTest
         Run(0.2f);
         Assert.Contains("native dialog: Try Again: Check your internet connection, failed to load advertisement.", EngineHost.Log);
         Assert.False(LevelHint.activeSelf);
+
+        Load(3);
+        Run(10.1f);
+        Assert.True(HintButton.activeSelf);
     }
 }

@@ -136,6 +136,8 @@ public class LevelTests : GameTest
     public void BallHits_PlayAtTheSoundVolume_AndAreIgnoredBeforeRelease()
     {
         PlayerPrefs.SetInt("Sound", -1);
+        Load(0);
+        Run(0.2f);
         StartLevel();
         var ball = ReleasedBall();
         TouchControl.ballReleased = false;
@@ -177,6 +179,10 @@ public class LevelTests : GameTest
         var block = Find("Block").GetComponent<Block>();
         Assert.False(block.enabled);
         Assert.False(block.GetComponent<BoxCollider2D>().enabled);
+
+        Load(3);
+        EngineHost.Frame();
+        Assert.True(Get<Block>("Block").enabled);
     }
 
     [Fact]

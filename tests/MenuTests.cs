@@ -46,6 +46,8 @@ public class MenuTests : GameTest
         Assert.Equal(-1, PlayerPrefs.GetInt("Sound"));
         Assert.True(Get<AudioSource>("Music").mute);
 
+        // A new start: the choice starts on and LoadSettings applies the saved one.
+        SoundStartsOn();
         Load(0);
         Run(0.2f);
         Assert.False(Sound.IsOn());
@@ -88,7 +90,7 @@ public class MenuTests : GameTest
     public void DarkMode_AtTheNextStart_ColoursLocalizedTextsAndHidesTheFingerMask()
     {
         PlayerPrefs.SetInt("Dark", 1);
-        LevelPrefs.darkMode = true;
+        LevelPrefs.Load();
         Load(0);
         var plain = new GameObject("Plain").AddComponent<Text>();
         plain.gameObject.AddComponent<Localization>();
@@ -122,6 +124,9 @@ public class MenuTests : GameTest
         Assert.True(info.IsPlaying("InfoOpen"));
         Menu.Info(info);
         Assert.True(info.IsPlaying("InfoClose"));
+        Menu.Settings(settings);
+        Menu.Info(info);
+        Assert.True(settings.IsPlaying("SettingsClose"));
 
         Menu.Settings(settings);
         EngineHost.PressKey(KeyCode.Escape);
