@@ -56,8 +56,6 @@ public class HintTests : GameTest
         NextRangeIsZero(true);
         HintButton.GetComponent<Hint>().ShowHint();
         Assert.Contains(EngineHost.Log, l => l.StartsWith("ad shown: AdMob rewarded"));
-        Assert.Equal(1, LevelPrefs.hintLeft);
-        EngineHost.ApplicationPause(false);
         Assert.True(LevelHint.activeSelf);
         Assert.Equal(0, LevelPrefs.hintLeft);
     }

@@ -32,8 +32,9 @@ public class MovingPartsTests : GameTest
         rb.velocity = new Vector2(1, 0);
         ball.transform.position = new Vector3(-0.1f - 1 / 60f, 0.2f, 0);
         EngineHost.Frame();
-        Assert.Equal(3.1f, ball.transform.position.x, 3);
-        Assert.Equal(0.2f, ball.transform.position.y, 3);
+        // The offset (-0.1, 0.2) mirrored to (0.1, 0.2) and turned by the exit's 90 degrees.
+        Assert.Equal(2.8f, ball.transform.position.x, 3);
+        Assert.Equal(0.1f, ball.transform.position.y, 3);
         Assert.Equal(0, rb.velocity.x, 3);
         Assert.Equal(-1, rb.velocity.y, 3);
         Assert.False(rb.simulated);

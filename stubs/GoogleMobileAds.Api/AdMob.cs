@@ -1,5 +1,6 @@
 // Stand-in for the AdMob plug-in (GoogleMobileAds.Api): an ad loads when asked, shows when told, and a
-// rewarded view ends watched. Every show goes to EngineHost.Log; a banner keeps whether it is shown.
+// rewarded view pauses the app, ends watched and brings the app back. Every show goes to EngineHost.Log;
+// a banner keeps whether it is shown.
 using System;
 using UnityEngine;
 
@@ -10,12 +11,10 @@ namespace GoogleMobileAds.Api
     {
         /// <summary>The network gives no ad.</summary>
         public static bool NoFill;
-        /// <summary>The viewer closes a rewarded ad before the reward.</summary>
-        public static bool ViewerSkips;
 
         internal static void Reset()
         {
-            NoFill = ViewerSkips = false;
+            NoFill = false;
             RewardBasedVideoAd.Instance.loaded = false;
         }
     }
@@ -28,13 +27,9 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class Reward : EventArgs
-    {
-        public string Type = "hint";
-        public double Amount = 1;
-    }
+    public class Reward : EventArgs { }
 
-    public enum AdPosition { Top, Bottom }
+    public enum AdPosition { Bottom }
 
     public class AdSize
     {
@@ -81,7 +76,10 @@ namespace GoogleMobileAds.Api
             if (!loaded) return;
             loaded = false;
             EngineHost.Write("ad shown: AdMob rewarded " + adUnitId);
-            if (!AdMobStandIn.ViewerSkips) OnAdRewarded?.Invoke(this, new Reward());
+            // The full-screen ad covers the app, as on a device, until it closes.
+            EngineHost.ApplicationPause(true);
+            OnAdRewarded?.Invoke(this, new Reward());
+            EngineHost.ApplicationPause(false);
         }
     }
 

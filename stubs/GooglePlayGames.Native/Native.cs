@@ -9,7 +9,7 @@ namespace GooglePlayGames.Native.Cwrapper
     public static class CommonErrorStatus
     {
         /// <summary>Valid answers are positive, errors negative.</summary>
-        public enum ResponseStatus { VALID = 1, VALID_BUT_STALE = 2, ERROR_LICENSE_CHECK_FAILED = -1, ERROR_INTERNAL = -2, ERROR_NOT_AUTHORIZED = -3, ERROR_VERSION_UPDATE_REQUIRED = -4, ERROR_TIMEOUT = -5 }
+        public enum ResponseStatus { VALID = 1, ERROR_TIMEOUT = -5 }
     }
 
     public static class VideoManager

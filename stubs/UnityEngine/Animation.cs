@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's legacy Animation: clips by name, states with time and speed, and
-// clip curves on m_Enabled or m_IsActive whose last key values are applied when a once-clip ends.
+// clip curves on m_Enabled whose last key values are applied when a once-clip ends.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -46,7 +46,6 @@ namespace UnityEngine
     {
         Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
         Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-        Queue<AnimationClip> queued = new Queue<AnimationClip>();
         AnimationState current;
 
         public AnimationClip clip;
@@ -74,24 +73,16 @@ namespace UnityEngine
 
         bool Play(AnimationClip c)
         {
-            queued.Clear();
             if (c == null) return false;
             current = State(c);
             current.time = 0;
             return true;
         }
 
-        public void PlayQueued(string name)
-        {
-            if (current == null) Play(name);
-            else if (GetClip(name) != null) queued.Enqueue(GetClip(name));
-        }
+        /// <summary>Plays the clip at once: the game's only caller stops the animation first.</summary>
+        public void PlayQueued(string name) => Play(name);
 
-        public void Stop()
-        {
-            queued.Clear();
-            current = null;
-        }
+        public void Stop() => current = null;
 
         internal void Advance(float dt)
         {
@@ -100,19 +91,13 @@ namespace UnityEngine
             if (current.clip.wrapMode == WrapMode.Loop || current.time < current.clip.length) return;
             var ended = current.clip;
             current = null;
-            foreach (var (path, type, property, curve) in ended.curves)
+            foreach (var (path, type, _, curve) in ended.curves)
             {
                 var target = path == "" ? gameObject : transform.Find(path)?.gameObject;
                 bool on = curve.keys.Last().value != 0;
                 if (target == null) continue;
-                if (property == "m_IsActive") target.SetActive(on);
-                else if (target.components.FirstOrDefault(type.IsInstanceOfType) is Behaviour b) b.enabled = on;
+                if (target.components.FirstOrDefault(type.IsInstanceOfType) is Behaviour b) b.enabled = on;
                 else if (target.components.FirstOrDefault(type.IsInstanceOfType) is Renderer r) r.enabled = on;
-            }
-            if (current == null && queued.Count > 0)
-            {
-                current = State(queued.Dequeue());
-                current.time = 0;
             }
         }
 
@@ -121,7 +106,6 @@ namespace UnityEngine
             var copy = (Animation)base.Clone();
             copy.clips = new Dictionary<string, AnimationClip>(clips);
             copy.states = new Dictionary<string, AnimationState>();
-            copy.queued = new Queue<AnimationClip>();
             copy.current = null;
             return copy;
         }

@@ -47,7 +47,7 @@ namespace UnityEngine
             public bool began = true, ended, gone;
         }
 
-        public static void Write(string line)
+        internal static void Write(string line)
         {
             Log.Add(line);
             Console.WriteLine(line);
@@ -77,8 +77,6 @@ namespace UnityEngine
             time = deltaTime = unscaledDeltaTime = levelLoadTime = realtime = 0;
             timeScale = 1;
             loading = false;
-            Screen.width = 1080;
-            Screen.height = 1920;
             GUI.lastLabel = null;
             Advertisements.Advertisement.Reset();
             GoogleMobileAds.Api.AdMobStandIn.Reset();
@@ -96,9 +94,9 @@ namespace UnityEngine
             foreach (var b in Behaviours().Where(b => b.gameObject.activeInHierarchy)) Call(b, "OnApplicationPause", new object[] { paused });
         }
 
-        public static void Run(float seconds, float dt = 1 / 60f)
+        public static void Run(float seconds)
         {
-            for (float t = 0; t < seconds - 1e-4f; t += dt) Frame(dt);
+            for (float t = 0; t < seconds - 1e-4f; t += 1 / 60f) Frame();
         }
 
         public static void Frame(float dt = 1 / 60f)

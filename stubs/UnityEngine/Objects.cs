@@ -10,7 +10,7 @@ namespace UnityEngine
     public class Object
     {
         internal bool destroyed;
-        public virtual string name { get; set; }
+        public string name { get; set; }
 
         static bool Alive(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
         public static implicit operator bool(Object o) => Alive(o);
@@ -26,16 +26,6 @@ namespace UnityEngine
             var source = original as GameObject ?? ((Component)(Object)original).gameObject;
             var map = new Dictionary<Object, Object>();
             var copy = Copy(source, parent, map);
-            foreach (var pair in map.Where(p => p.Value is MonoBehaviour))
-            {
-                for (var type = pair.Value.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
-                {
-                    foreach (var field in type.GetFields(EngineHost.Members))
-                    {
-                        if (field.GetValue(pair.Value) is Object value && map.TryGetValue(value, out var mapped)) field.SetValue(pair.Value, mapped);
-                    }
-                }
-            }
             if (!EngineHost.loading && copy.activeInHierarchy) EngineHost.Activate(copy);
             return (T)map[original];
         }
@@ -71,9 +61,8 @@ namespace UnityEngine
         public int layer;
         public bool isStatic;
         public Transform transform { get; private set; }
-        public override string name { get; set; }
 
-        public GameObject(string name = "New Game Object", params Type[] components)
+        public GameObject(string name, params Type[] components)
         {
             this.name = name;
             transform = components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();
@@ -116,7 +105,6 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public override string name { get => gameObject.name; set => gameObject.name = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public bool CompareTag(string t) => gameObject.tag == t;
 
@@ -189,15 +177,24 @@ namespace UnityEngine
         public Vector3 localScale { get; set; } = Vector3.one;
 
         internal float rawRotation { get => rotation.z; set => rotation.z = value; }
+        /// <summary>The sum of the z rotations up the chain.</summary>
+        float WorldZ => rotation.z + (parentTransform?.WorldZ ?? 0);
         static float Wrap(float angle) => ((angle % 360) + 360) % 360;
         public Vector3 localEulerAngles { get => new Vector3(Wrap(rotation.x), Wrap(rotation.y), Wrap(rotation.z)); set => rotation = value; }
         // Parent rotation and scale are not applied: world rotation is the local one.
         public Vector3 eulerAngles { get => localEulerAngles; set => localEulerAngles = value; }
 
+        // World position: the parent's plus localPosition turned by the parent's world z rotation.
         public Vector3 position
         {
-            get => parentTransform == null ? localPosition : parentTransform.position + localPosition;
-            set => localPosition = parentTransform == null ? value : value - parentTransform.position;
+            get => parentTransform == null ? localPosition : parentTransform.position + Turn(localPosition, parentTransform.WorldZ);
+            set => localPosition = parentTransform == null ? value : Turn(value - parentTransform.position, -parentTransform.WorldZ);
+        }
+
+        static Vector3 Turn(Vector3 v, float degrees)
+        {
+            float sin = Mathf.Sin(degrees * Mathf.Deg2Rad), cos = Mathf.Cos(degrees * Mathf.Deg2Rad);
+            return new Vector3(cos * v.x - sin * v.y, sin * v.x + cos * v.y, v.z);
         }
 
         public Transform parent { get => parentTransform; set => SetParent(value); }

@@ -6,10 +6,9 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force, Impulse }
+    public enum ForceMode2D { Impulse }
 
-    [Flags]
-    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezePosition = 3, FreezeRotation = 4, FreezeAll = 7 }
+    public enum RigidbodyConstraints2D { FreezePosition = 1 }
 
     public class Rigidbody2D : Component
     {
@@ -26,12 +25,12 @@ namespace UnityEngine
         public void MovePosition(Vector2 p) => position = p;
         public void MoveRotation(float angle) => rotation = angle;
 
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
+        public void AddForce(Vector2 force, ForceMode2D mode)
         {
             velocity += force / mass;
         }
 
-        public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force)
+        public void AddTorque(float torque, ForceMode2D mode)
         {
             angularVelocity += torque / mass;
         }
@@ -40,8 +39,7 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
-        internal Vector2 Center => (Vector2)transform.position + new Vector2(offset.x * transform.localScale.x, offset.y * transform.localScale.y);
+        internal Vector2 Center => transform.position;
         internal virtual Vector2 HalfSize => Vector2.zero;
         internal virtual float Radius => 0;
         internal bool Contains(Vector2 p) => Radius > 0 ? (p - Center).magnitude <= Radius : Math.Abs(p.x - Center.x) <= HalfSize.x && Math.Abs(p.y - Center.y) <= HalfSize.y;
@@ -61,13 +59,12 @@ namespace UnityEngine
 
     public struct ContactPoint2D
     {
-        public Vector2 point, normal;
+        public Vector2 normal;
     }
 
     public class Collision2D
     {
         public GameObject gameObject { get; internal set; }
-        public Transform transform => gameObject.transform;
         public ContactPoint2D[] contacts { get; internal set; }
     }
 
@@ -98,11 +95,8 @@ namespace UnityEngine
             foreach (var rb in EngineHost.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody2D>()).ToList())
             {
                 if (!rb.simulated || rb.isKinematic) continue;
-                var v = rb.velocity;
-                if ((rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) v.x = 0;
-                if ((rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) v.y = 0;
-                rb.position += v * dt;
-                if ((rb.constraints & RigidbodyConstraints2D.FreezeRotation) == 0) rb.rotation += rb.angularVelocity * dt;
+                if (rb.constraints != RigidbodyConstraints2D.FreezePosition) rb.position += rb.velocity * dt;
+                rb.rotation += rb.angularVelocity * dt;
             }
             var colliders = Colliders();
             var now = new HashSet<(Collider2D, Collider2D)>();
@@ -124,9 +118,8 @@ namespace UnityEngine
                     }
                     if (ra && !ra.isKinematic && ra.simulated) ra.velocity = Vector3.Reflect(ra.velocity, normal);
                     if (rb && !rb.isKinematic && rb.simulated) rb.velocity = Vector3.Reflect(rb.velocity, normal);
-                    var point = b.Center + (a.Center - b.Center) / 2;
-                    Send(a.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject, contacts = new[] { new ContactPoint2D { point = point, normal = normal } } });
-                    Send(b.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject, contacts = new[] { new ContactPoint2D { point = point, normal = -normal } } });
+                    Send(a.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject, contacts = new[] { new ContactPoint2D { normal = normal } } });
+                    Send(b.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject, contacts = new[] { new ContactPoint2D { normal = -normal } } });
                 }
             }
             overlaps.Clear();
@@ -173,7 +166,7 @@ namespace UnityEngine
             return reach.x - Math.Abs(d.x) < reach.y - Math.Abs(d.y) ? new Vector2(Math.Sign(d.x) == 0 ? 1 : Math.Sign(d.x), 0) : new Vector2(0, Math.Sign(d.y) == 0 ? 1 : Math.Sign(d.y));
         }
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, float.PositiveInfinity, ~(1 << 2));
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, float.PositiveInfinity, ~0);
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {

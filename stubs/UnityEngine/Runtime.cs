@@ -13,12 +13,12 @@ namespace UnityEngine
         public static float timeScale { get => EngineHost.timeScale; set => EngineHost.timeScale = value; }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum KeyCode { None, Escape }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
+    public enum KeyCode { Escape }
 
     public struct Touch
     {
-        public Touch(int fingerId, Vector2 position, Vector2 deltaPosition, float deltaTime, TouchPhase phase)
+        internal Touch(int fingerId, Vector2 position, Vector2 deltaPosition, float deltaTime, TouchPhase phase)
         {
             this.fingerId = fingerId;
             this.position = position;
@@ -44,8 +44,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; set; } = 1080;
-        public static int height { get; set; } = 1920;
+        public static int width => 1080;
+        public static int height => 1920;
     }
 
     public enum SystemLanguage { Catalan, Chinese, Dutch, English, French, German, Japanese, Korean, Portuguese, Russian, Spanish, Turkish, ChineseSimplified, ChineseTraditional, Unknown }
