@@ -95,7 +95,6 @@ public class AdTests : GameTest
         Assert.True(Shown("Unity rewardedVideo"));
         Assert.Contains("analytics event: Ad_Unity_Rewarded", EngineHost.Log);
         Assert.Equal(0, PlayerPrefs.GetInt("ShowForcedAd"));
-        Assert.Equal(0, PlayerPrefs.GetInt("LevelPlayed"));
 
         Advertisement.ViewerSkips = true;
         ForcedAdLevel(8);

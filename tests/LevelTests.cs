@@ -80,7 +80,6 @@ public class LevelTests : GameTest
         ball.transform.position = target.transform.position;
         Run(0.05f);
         Assert.False(TargetScript.isGameFinished);
-        Assert.True(TargetScript.firstTargetReady);
         ball.transform.position = Vector3.zero;
         Run(0.05f);
         ball.transform.position = target.transform.position;

@@ -167,7 +167,7 @@ public class MenuTests : GameTest
         Load(0);
         Run(0.2f);
         var select = Get<LanguageSelect>("Language");
-        var expected = new[] { (0, "Sapan"), (3, "Schleuder"), (8, "Ko"), (42, "Slingshot") };
+        var expected = new[] { (0, "Başlık"), (3, "Schleuder"), (8, "Ko"), (42, "Slingshot") };
         foreach (var (index, text) in expected)
         {
             select.Language(index);

@@ -52,13 +52,20 @@ public class ShotTests : GameTest
     public void PullFingerLandingSoonAndHigher_SwapsTheRoles()
     {
         StartLevel();
-        var control = Get<TouchControl>("Touch Control");
         EngineHost.TouchDown(0, Scenes.ScreenPoint(0, -4));
         EngineHost.Frame();
         EngineHost.TouchDown(1, Scenes.ScreenPoint(0, -2.5f));
         EngineHost.Frame();
-        Assert.Equal(0, Field(control, "dirFinger"));
-        Assert.Equal(1, Field(control, "targetFinger"));
+        // Finger 1 now aims and finger 0 pulls.
+        EngineHost.TouchMove(1, Scenes.ScreenPoint(0, -2.5f) + new Vector2(1, 1));
+        Run(0.05f);
+        EngineHost.TouchMove(0, Scenes.ScreenPoint(-0.5f, -3.5f));
+        Run(0.05f);
+        EngineHost.TouchUp(0);
+        Run(0.02f);
+        var rb = Ball.GetComponent<Rigidbody2D>();
+        Assert.Equal((0.5f + Pixel) * 3, rb.velocity.x, 3);
+        Assert.Equal((1 + Pixel) * 3, rb.velocity.y, 3);
     }
 
     [Fact]
@@ -129,8 +136,10 @@ public class ShotTests : GameTest
         Assert.True(touch.GetComponent<OneFingerTouchControl>().enabled);
 
         // At the next start the saved mode holds, and the toggle's initial value is not a choice.
+        EngineHost.Log.Clear();
         Load(2);
         Run(0.5f);
+        Assert.DoesNotContain("analytics event: One_Finger_Selection_Android", EngineHost.Log);
         Assert.True(Get<Toggle>("OneFingerToggle").isOn);
         Assert.True(LevelPrefs.OneFingerEnabled);
         Assert.True(Find("Touch Control").GetComponent<OneFingerTouchControl>().enabled);

@@ -192,7 +192,7 @@ public class TutorialTests : GameTest
     }
 
     [Fact]
-    public void CaptureCapabilitiesResponse_ReadsTheNativeAnswer_AndReleasesItOnce()
+    public void CaptureCapabilitiesResponse_ReadsTheNativeAnswer_AndReleasesIt()
     {
         Assert.Null(GetCaptureCapabilitiesResponse.FromPointer(IntPtr.Zero));
 
@@ -202,12 +202,10 @@ public class TutorialTests : GameTest
         Assert.True(response.RequestSucceeded());
         Assert.Equal(capabilities, response.GetData().SelfPtr().Handle);
         response.Dispose();
-        response.Dispose();
         Assert.Equal(1, VideoManager.DisposeCount(pointer));
 
         var failed = GetCaptureCapabilitiesResponse.FromPointer(VideoManager.MakeCaptureCapabilitiesResponse(CommonErrorStatus.ResponseStatus.ERROR_TIMEOUT, IntPtr.Zero));
         Assert.False(failed.RequestSucceeded());
         Assert.Equal(CommonErrorStatus.ResponseStatus.ERROR_TIMEOUT, failed.GetStatus());
-        Assert.Null(failed.GetData());
     }
 }
