@@ -23,14 +23,12 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            var source = original as GameObject ?? ((Component)(Object)original).gameObject;
-            var map = new Dictionary<Object, Object>();
-            var copy = Copy(source, parent, map);
+            var copy = Copy((GameObject)(Object)original, parent);
             if (!EngineHost.loading && copy.activeInHierarchy) EngineHost.Activate(copy);
-            return (T)map[original];
+            return (T)(Object)copy;
         }
 
-        static GameObject Copy(GameObject source, Transform parent, Dictionary<Object, Object> map)
+        static GameObject Copy(GameObject source, Transform parent)
         {
             var copy = new GameObject(source.name, source.transform is RectTransform ? new[] { typeof(RectTransform) } : new Type[0]);
             copy.tag = source.tag;
@@ -39,16 +37,13 @@ namespace UnityEngine
             copy.active = source.activeSelf;
             copy.transform.CopyFrom(source.transform);
             if (parent != null) copy.transform.Attach(parent);
-            map[source] = copy;
-            map[source.transform] = copy.transform;
             foreach (var component in source.components.Where(c => !(c is Transform)))
             {
                 var clone = component.Clone();
                 clone.gameObject = copy;
                 copy.components.Add(clone);
-                map[component] = clone;
             }
-            foreach (var child in source.transform.children.ToList()) Copy(child.gameObject, copy.transform, map);
+            foreach (var child in source.transform.children.ToList()) Copy(child.gameObject, copy.transform);
             return copy;
         }
     }
