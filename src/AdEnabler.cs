@@ -46,7 +46,7 @@ public class AdEnabler : MonoBehaviour {
 		if (Advertisement.IsReady()) {
 			Advertisement.Show();
 			Analytics.CustomEvent("Ad_Unity_Skippable");
-		} else {
+		} else if (interstitialTry == 0) {
 			Invoke("ShowInterstitialAd", 0.02f);
 		}
 	}
@@ -63,7 +63,7 @@ public class AdEnabler : MonoBehaviour {
 
 		// Polls every 0.02 s. After six tries (about 0.12 s) it stops and falls back to the Unity
 		// ad.
-		if(interstitialTry > 5) {
+		else if(interstitialTry > 5) {
 			CancelInvoke("ShowInterstitialRepeat");
 			Invoke("ShowSkippableUnityAd", 0.02f);
 		}

@@ -82,7 +82,7 @@ public class AdEnablerForced : MonoBehaviour
             Advertisement.Show();
             Analytics.CustomEvent("Ad_Unity_Skippable");
         }
-        else
+        else if (interstitialTry == 0)
         {
             Invoke("ShowInterstitialAd", 0.02f);
         }
@@ -100,7 +100,7 @@ public class AdEnablerForced : MonoBehaviour
             Analytics.CustomEvent("Ad_Admob_Interstitial");
         }
 
-        if (interstitialTry > 5)
+        else if (interstitialTry > 5)
         {
             CancelInvoke("ShowInterstitialRepeat");
             Invoke("ShowSkippableAd", 0.02f);

@@ -52,8 +52,8 @@ public class HittingBlock : MonoBehaviour
 
         if (revertAngle)
         {
-            rb.MoveRotation(Mathf.Lerp(tf.eulerAngles.z, defaultAngle, (10/nextHitTime)*Time.deltaTime));
-            if (Mathf.Abs(tf.eulerAngles.z - defaultAngle) < 0.2f)
+            rb.MoveRotation(Mathf.LerpAngle(tf.eulerAngles.z, defaultAngle, (10/nextHitTime)*Time.deltaTime));
+            if (Mathf.Abs(Mathf.DeltaAngle(tf.eulerAngles.z, defaultAngle)) < 0.2f)
             {
                 rb.MoveRotation(defaultAngle);
                 revertAngle = false;
@@ -64,7 +64,7 @@ public class HittingBlock : MonoBehaviour
             ready = false;
             rb.AddTorque(hitSpeed, ForceMode2D.Impulse);
         }
-        else if ((Mathf.Abs(tf.eulerAngles.z - defaultAngle)+360)%360 > hitAngle)
+        else if (Mathf.Abs(Mathf.DeltaAngle(defaultAngle, tf.eulerAngles.z)) > hitAngle)
         {
             rb.angularVelocity = 0;
             revertAngle = true;

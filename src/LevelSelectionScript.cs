@@ -149,6 +149,7 @@ public class LevelSelectionScript : MonoBehaviour
                     point += (basePoint + starPoint * 1) - LevelPrefs.LevelElapsedTime[0];
                     text.text = LevelPrefs.LevelElapsedTime[0].ToString("0.0") + "s";
                     text.enabled = true;
+                    lastOneWasUnlocked = true;
                     break;
 
                 case 2:
@@ -158,6 +159,7 @@ public class LevelSelectionScript : MonoBehaviour
                     point += (basePoint + starPoint * 2) - LevelPrefs.LevelElapsedTime[0];
                     text.text = LevelPrefs.LevelElapsedTime[0].ToString("0.0") + "s";
                     text.enabled = true;
+                    lastOneWasUnlocked = true;
                     break;
 
                 case 3:
@@ -169,6 +171,7 @@ public class LevelSelectionScript : MonoBehaviour
                     threeStarCount++;
                     text.text = LevelPrefs.LevelElapsedTime[0].ToString("0.0") + "s";
                     text.enabled = true;
+                    lastOneWasUnlocked = true;
                     break;
 
                 default:
@@ -272,7 +275,7 @@ public class LevelSelectionScript : MonoBehaviour
         }
 
         // If no unfinished level was found, the list scrolls to the last icon built.
-        if (LevelPrefs.LevelStatus[aLevelCount + bLevelCount + cLevelCount - 1] < 4)
+        if (LevelPrefs.LevelStatus[LevelPrefs.LevelCodes[aLevelCount + bLevelCount + cLevelCount - 1]] < 4)
         {
             if (lockPoint == 0)
             {

@@ -249,11 +249,11 @@ public class Menu : MonoBehaviour
     {
         if (enabled == true)
         {
-            LevelPrefs.TwoFingerEnable();
+            LevelPrefs.OneFingerEnable();
         }
         else
         {
-            LevelPrefs.OneFingerEnable();
+            LevelPrefs.TwoFingerEnable();
         }
     }
 

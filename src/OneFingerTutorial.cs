@@ -81,6 +81,7 @@ public class OneFingerTutorial : MonoBehaviour
 						break;
 					case TouchPhase.Ended:
 						enabled = false;
+						if (tutor2 == null) break;
 						Animation anim2 = tutor2.GetComponent<Animation>();
 						anim2["FadeAndHide"].speed = 3f;
 						// The fade is sped up threefold, and the arrow stops after 0.75 s.

@@ -315,7 +315,7 @@ public class TouchControl : MonoBehaviour
                     // Shown only while this stray aim touch is the sole touch and no shot is
                     // pending. A mostly vertical downward delta (|dy/dx| > 1, dy < -1 px) arms
                     // Pause instead of the warning.
-                    if (readyToSend == false && touch.Length == 1 && touch[i].phase == TouchPhase.Stationary)
+                    if (readyToSend == false && touch.Length == 1 && touch[i].phase == TouchPhase.Moved)
                     {
                         // Color channels run 0–1. 255 on red and alpha saturates to full opaque
                         // red.

@@ -23,6 +23,7 @@ public class TutorialScene : MonoBehaviour
         // Any touch after MakeReady starts the fade. Before MakeReady, touches are ignored.
         if (Input.touchCount > 0 && ready)
         {
+            ready = false;
             StartCoroutine("FadeOut");
         }
     }

@@ -48,6 +48,15 @@ public class LevelListTests : GameTest
     }
 
     [Fact]
+    public void FirstLevelCleared_KeepsTheNextLockedLevelOpen()
+    {
+        Save(0, 2, 15);
+        Load(1);
+        Assert.True(Icon(1).GetComponent<Button>().interactable);
+        Assert.False(Icon(1).GetChild(2).gameObject.activeSelf);
+    }
+
+    [Fact]
     public void SecretLevels_OpenAt500Stars()
     {
         while (EngineHost.Scenes.Count < 172) EngineHost.Scenes.Insert(2, EngineHost.Scenes[2]);

@@ -67,22 +67,30 @@ public class MovingPartsTests : GameTest
     public void HittingBlock_KicksEveryPeriod_AndSwingsBackPastItsAngle()
     {
         Load(2);
-        var rb = Body("Hitter", 0, 0);
-        Scenes.Set(rb.gameObject.AddComponent<HittingBlock>(), "hitSpeed", 3000f);
-        Scenes.Set(rb.gameObject.GetComponent<HittingBlock>(), "hitAngle", 10f);
-        Scenes.Set(rb.gameObject.GetComponent<HittingBlock>(), "nextHitTime", 1f);
+        // The second block turns backward, across the 0/360 wrap.
+        var bodies = new[] { Body("Hitter", 0, 0), Body("BackwardHitter", 2, 0) };
+        float[] most = { 0, 0 };
+        for (int b = 0; b < 2; b++)
+        {
+            Scenes.Set(bodies[b].gameObject.AddComponent<HittingBlock>(), "hitSpeed", b == 0 ? 3000f : -3000f);
+            Scenes.Set(bodies[b].gameObject.GetComponent<HittingBlock>(), "hitAngle", 10f);
+            Scenes.Set(bodies[b].gameObject.GetComponent<HittingBlock>(), "nextHitTime", 1f);
+        }
         Run(0.9f);
-        Assert.Equal(0, rb.rotation);
-        float most = 0;
+        Assert.Equal(0, bodies[0].rotation);
         for (int i = 0; i < 60; i++)
         {
             EngineHost.Frame();
-            most = Mathf.Abs(rb.rotation) > most ? Mathf.Abs(rb.rotation) : most;
+            for (int b = 0; b < 2; b++) most[b] = System.Math.Max(most[b], Mathf.Abs(Mathf.DeltaAngle(0, bodies[b].transform.eulerAngles.z)));
         }
-        Assert.InRange(most, 10, 20);
-        Assert.Equal(0, rb.angularVelocity);
-        Assert.Equal(0, rb.transform.eulerAngles.z, 1);
-        Assert.Equal(Vector2.zero, rb.position);
+        foreach (var rb in bodies)
+        {
+            Assert.Equal(0, rb.angularVelocity);
+            Assert.Equal(0, rb.transform.eulerAngles.z, 1);
+        }
+        Assert.InRange(most[0], 10, 20);
+        Assert.InRange(most[1], 10, 20);
+        Assert.Equal(Vector2.zero, bodies[0].position);
     }
 
     [Fact]

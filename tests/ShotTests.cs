@@ -146,7 +146,7 @@ public class ShotTests : GameTest
     }
 
     [Fact]
-    public void FingerChange_ShowsTheModesTutorialOnce_AndMenuToggleMeansTwoFingers()
+    public void FingerChange_ShowsTheModesTutorialOnce_AndTheMenuToggleSetsOneFinger()
     {
         StartLevel();
         var one = Scenes.Make("OneTutorial", active: false);
@@ -164,9 +164,9 @@ public class ShotTests : GameTest
         Assert.False(one.activeSelf);
 
         Load(0);
-        Get<Menu>("Menu").OneFingerEnable(false);
+        Get<Toggle>("OneFingerToggle").isOn = true;
         Assert.True(LevelPrefs.OneFingerEnabled);
-        Get<Menu>("Menu").OneFingerEnable(true);
+        Get<Toggle>("OneFingerToggle").isOn = false;
         Assert.False(LevelPrefs.OneFingerEnabled);
     }
 
@@ -199,7 +199,6 @@ public class ShotTests : GameTest
         EngineHost.TouchDown(0, Scenes.ScreenPoint(0, 2));
         EngineHost.Frame();
         EngineHost.TouchMove(0, Scenes.ScreenPoint(0, 2) + new Vector2(2, -40));
-        EngineHost.Frame();
         EngineHost.Frame();
         EngineHost.TouchUp(0);
         EngineHost.Frame();

@@ -78,6 +78,17 @@ public class TutorialTests : GameTest
         Assert.True(RunUntil(() => !arrow.isPlaying, 3));
         Assert.True(arrow["Lv1Arrow"].time % 1 >= 0.95f);
 
+        // Without a second step, lifting the finger just ends the tutorial.
+        Load(2);
+        var single = Find("Canvas").transform.Find("TutorialOneFing");
+        Scenes.Set(single.GetComponent<OneFingerTutorial>(), "tutor2", null);
+        single.gameObject.SetActive(true);
+        Tap(0, 0, -1.6f);
+        EngineHost.Frame();
+        EngineHost.TouchUp(0);
+        Run(1);
+        Assert.False(single.GetComponent<OneFingerTutorial>().enabled);
+
         LevelPrefs.TwoFingerEnable();
         Load(2);
         Find("Canvas").transform.Find("TutorialOneFing").gameObject.SetActive(true);

@@ -154,10 +154,11 @@ namespace UnityEngine
                 }
                 else
                 {
+                    // The delta is the change since the last frame: zero for a finger that stays put.
+                    f.delta = f.position - f.last;
                     if (f.position != f.last)
                     {
                         phase = TouchPhase.Moved;
-                        f.delta = f.position - f.last;
                         f.deltaTime = dt;
                         f.last = f.position;
                     }
