@@ -70,12 +70,7 @@ public class MovingPartsTests : GameTest
         // The second block turns backward, across the 0/360 wrap.
         var bodies = new[] { Body("Hitter", 0, 0), Body("BackwardHitter", 2, 0) };
         float[] most = { 0, 0 };
-        for (int b = 0; b < 2; b++)
-        {
-            Scenes.Set(bodies[b].gameObject.AddComponent<HittingBlock>(), "hitSpeed", b == 0 ? 3000f : -3000f);
-            Scenes.Set(bodies[b].gameObject.GetComponent<HittingBlock>(), "hitAngle", 10f);
-            Scenes.Set(bodies[b].gameObject.GetComponent<HittingBlock>(), "nextHitTime", 1f);
-        }
+        for (int b = 0; b < 2; b++) Scenes.Add<HittingBlock>(bodies[b].gameObject, "hitSpeed", b == 0 ? 3000f : -3000f, "hitAngle", 10f, "nextHitTime", 1f);
         Run(0.9f);
         Assert.Equal(0, bodies[0].rotation);
         for (int i = 0; i < 60; i++)
