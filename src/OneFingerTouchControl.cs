@@ -316,9 +316,9 @@ public class OneFingerTouchControl : MonoBehaviour
 		}
 
 		if (TargetScript.requiredTargetInput != 0) {
-			GameObject[] tab = GameObject.FindGameObjectsWithTag("OtherBall");
-			for (int i = 0; i < tab.Length; i++) {
-				tab[i].GetComponent<BallCollisionSound>().Restore();
+			GameObject[] otherBalls = GameObject.FindGameObjectsWithTag("OtherBall");
+			for (int i = 0; i < otherBalls.Length; i++) {
+				otherBalls[i].GetComponent<BallCollisionSound>().Restore();
 			}
 		}
 	}

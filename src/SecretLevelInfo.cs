@@ -18,11 +18,11 @@ public class SecretLevelInfo : MonoBehaviour
     public void ShowInfo(GameObject g)
 	{
 		RectTransform rt = GetComponent<RectTransform>();
-		Vector3 comingRT = g.GetComponent<RectTransform>().anchoredPosition;
-		Vector3 myRT = rt.anchoredPosition;
+		Vector3 comingPosition = g.GetComponent<RectTransform>().anchoredPosition;
+		Vector3 myPosition = rt.anchoredPosition;
 
 		// Placed 460 units above the caller's anchored y, keeping its own x.
-		rt.anchoredPosition = new Vector3(myRT.x, comingRT.y + 460f, 6 );
+		rt.anchoredPosition = new Vector3(myPosition.x, comingPosition.y + 460f, 6 );
 		img.enabled = true;
 		txt.enabled = true;
 

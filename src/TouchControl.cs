@@ -179,9 +179,9 @@ public class TouchControl : MonoBehaviour
             float vol = Random.Range(0.3f, 0.6f);
             audioSource.PlayOneShot(sound, vol * volume);
 
-            float x = Mathf.Abs(lastDistance - distance);
+            float distanceDiff = Mathf.Abs(lastDistance - distance);
             lastDistance = distance;
-            yield return new WaitForSeconds(Mathf.Clamp(0.2f / x, 0.01f, 0.2f));
+            yield return new WaitForSeconds(Mathf.Clamp(0.2f / distanceDiff, 0.01f, 0.2f));
         }
 
         soundPlaying = false;
@@ -322,9 +322,9 @@ public class TouchControl : MonoBehaviour
                         dottedLine.color = new Color(255, 0, 0, 255);
                         Vector2 direction = touch[i].deltaPosition;
 
-                        float result = Mathf.Abs(direction.y / direction.x);
+                        float swipeSlope = Mathf.Abs(direction.y / direction.x);
 
-                        if (result > 1 && direction.y < -1)
+                        if (swipeSlope > 1 && direction.y < -1)
                         {
                             doPause = true;
                         }
@@ -513,11 +513,11 @@ public class TouchControl : MonoBehaviour
 
         if (TargetScript.requiredTargetInput != 0)
         {
-            GameObject[] targets = GameObject.FindGameObjectsWithTag("OtherBall");
-            for (int i = 0; i < targets.Length; i++)
+            GameObject[] otherBalls = GameObject.FindGameObjectsWithTag("OtherBall");
+            for (int i = 0; i < otherBalls.Length; i++)
             {
                 // Every OtherBall-tagged object must carry BallCollisionSound.
-                targets[i].GetComponent<BallCollisionSound>().Restore();
+                otherBalls[i].GetComponent<BallCollisionSound>().Restore();
             }
         }
     }
