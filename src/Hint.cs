@@ -154,8 +154,7 @@ public class Hint : MonoBehaviour
         if (LevelPrefs.hintLeft < 1)//ЕСЛИ НЕТУ ПОДСКАЗОК, то пробуем показать рекламу
         {
 
-            int rand;
-            rand = Random.Range(0, 3);
+            int rand = Random.Range(0, 3);
 
             if (Advertisement.IsReady("rewardedVideo") && rand != 0)
             {

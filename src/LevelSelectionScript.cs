@@ -102,7 +102,7 @@ public class LevelSelectionScript : MonoBehaviour
         // giving -150, -50, 50 and 150.
         if (iconNumberInARow % 2 == 0)
         {
-            theMostLeftPoint = -horizontalSpaceBetweenIcons * ((int)((float)iconNumberInARow / 2) - 1) - horizontalSpaceBetweenIcons / 2;
+            theMostLeftPoint = -horizontalSpaceBetweenIcons * (iconNumberInARow / 2 - 1) - horizontalSpaceBetweenIcons / 2;
         }
         else
         {
@@ -355,12 +355,9 @@ public class LevelSelectionScript : MonoBehaviour
                 break;
 
             case 3:
-                Transform t = newIconTransform.GetChild(1).GetChild(0);
-                t.gameObject.SetActive(true);
-                Transform t2 = newIconTransform.GetChild(1).GetChild(1);
-                t2.gameObject.SetActive(true);
-                Transform t3 = newIconTransform.GetChild(1).GetChild(2);
-                t3.gameObject.SetActive(true);
+                newIconTransform.GetChild(1).GetChild(0).gameObject.SetActive(true);
+                newIconTransform.GetChild(1).GetChild(1).gameObject.SetActive(true);
+                newIconTransform.GetChild(1).GetChild(2).gameObject.SetActive(true);
                 starCount += 3;
                 text.text = LevelPrefs.LevelElapsedTime[index].ToString("0.0") + "s";
                 text.enabled = true;

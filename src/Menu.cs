@@ -90,7 +90,7 @@ public class Menu : MonoBehaviour
         //Checking if color prefernce is saved
         if (PlayerPrefs.HasKey("Dark"))
         {
-            LevelPrefs.darkMode = (PlayerPrefs.GetInt("Dark") == 1) ? true : false;
+            LevelPrefs.darkMode = PlayerPrefs.GetInt("Dark") == 1;
             SwitchColor();  //For setting color of game items
         }
         else

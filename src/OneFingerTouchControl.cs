@@ -208,10 +208,8 @@ public class OneFingerTouchControl : MonoBehaviour
 							touchAreaWarning.SetActive(false);
 							spriteRenderer.enabled = true;
 							TouchControl.ballReleased = false;
-							{
-								ballRb.isKinematic = true;
-								ballRb.velocity = Vector2.zero;
-							}
+							ballRb.isKinematic = true;
+							ballRb.velocity = Vector2.zero;
 
 							bcs.hitCount = 0;
 							cCollider.isTrigger = true;
