@@ -8,7 +8,7 @@ using GoogleMobileAds.Api;
 public static class LevelPrefs
 {
     private const int levelCount = 200;
-    private const int noTime = 1000000;
+    public const int noTime = 1000000;
     private const int freeHints = 3;
 
     public static bool Paid;
@@ -30,7 +30,7 @@ public static class LevelPrefs
     /// </summary>
     public static int[] LevelStatus = new int[levelCount];
     /// <summary>
-    /// Best time in seconds; 1000000 when there is none.
+    /// Best time in seconds; noTime when there is none.
     /// </summary>
     public static float[] LevelElapsedTime = new float[levelCount];
     public static int[] LevelCodes = new int[levelCount];

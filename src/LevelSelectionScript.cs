@@ -324,9 +324,9 @@ public class LevelSelectionScript : MonoBehaviour
         {
             case 0:
                 lockPoint = newIconTransform.localPosition.y;
-                // 1000000 marks a level with no recorded time, so only a real time is shown and
+                // noTime marks a level with no recorded time, so only a real time is shown and
                 // scored.
-                if (LevelPrefs.LevelElapsedTime[index] != 1000000f)
+                if (LevelPrefs.LevelElapsedTime[index] != LevelPrefs.noTime)
                 {
                     text.text = LevelPrefs.LevelElapsedTime[index].ToString("0.0") + "s";
                     text.enabled = true;

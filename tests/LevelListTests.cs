@@ -4,7 +4,7 @@ using Xunit;
 
 public class LevelListTests : GameTest
 {
-    static void Save(int slot, int status, float time = 1000000)
+    static void Save(int slot, int status, float time = LevelPrefs.noTime)
     {
         LevelPrefs.LevelStatus[slot] = status;
         LevelPrefs.LevelElapsedTime[slot] = time;
