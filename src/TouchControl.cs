@@ -47,8 +47,8 @@ public class TouchControl : MonoBehaviour
     private int targetFinger;
 
     /// <summary>
-    /// Default roles are finger 0 to aim and finger 1 to pull. Line 372 may swap them, and they are
-    /// restored whenever no touch is down.
+    /// Default roles are finger 0 to aim and finger 1 to pull. The pull finger's Began may swap them,
+    /// and they are restored whenever no touch is down.
     /// </summary>
     private int dirFinger = 1;
 
